@@ -1,6 +1,7 @@
 using UnityEngine;
 using Jalsarix;
 using Jalsarix.Network;
+using Jalsarix.Mediation;
 
 public class GameTimeManager : MonoBehaviour 
 {
