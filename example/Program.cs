@@ -17,6 +17,7 @@ namespace Example
             Console.WriteLine("AppConfig: client {0}, platform {1}, package {2}, app id {3}", AppConfig.ClientName, AppConfig.Platform, AppConfig.PackageName, AppConfig.AppId);
             RunScene();
             GameClock.Run();
+            Mediation.Run(args);
         }
 
         /// <summary>

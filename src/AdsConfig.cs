@@ -2,6 +2,7 @@ using LitJson;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using Jalsarix.Mediation;
 
 /// <summary>
 /// Turns the rewarded-video JSON into placements sorted by priority and the ad networks that serve
