@@ -16,6 +16,7 @@ namespace Example
         {
             Console.WriteLine("AppConfig: client {0}, platform {1}, package {2}, app id {3}", AppConfig.ClientName, AppConfig.Platform, AppConfig.PackageName, AppConfig.AppId);
             RunScene();
+            Tracking.Run();
         }
 
         /// <summary>

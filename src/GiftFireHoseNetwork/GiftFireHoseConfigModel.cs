@@ -1,5 +1,3 @@
-using UnityEngine.Purchasing;
-
 namespace GiftFireHoseNetwork
 {
     /// <summary>
