@@ -1,3 +1,5 @@
+using GiftFireHoseNetwork;
+
 /// <summary>
 /// Records the game's events with the custom-event tracker.
 /// </summary>
@@ -9,5 +11,6 @@ public class EventLogger : Jalsarix.Singleton<EventLogger>
     /// </summary>
     public void LogEventTotal(string eventName, string action, string values, bool flag)
     {
+        GiftFireHoseCustomEventTrack.Instance.TrackCustomEvent(eventName, action, values);
     }
 }
