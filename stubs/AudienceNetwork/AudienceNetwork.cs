@@ -2,6 +2,7 @@
 // interstitial that load and play at once. Their events come on a later frame, only while the
 // registered GameObject lives and the ad is not disposed.
 using System;
+using AdSdk;
 using UnityEngine;
 
 namespace AudienceNetwork
@@ -29,13 +30,13 @@ namespace AudienceNetwork
         public Action RewardedVideoAdDidClose;
 
         private readonly string placementId;
+        private readonly AdLifecycle ad;
         private GameObject registered;
-        private bool loaded;
-        private bool disposed;
 
         public RewardedVideoAd(string placementId)
         {
             this.placementId = placementId;
+            ad = new AdLifecycle(() => registered != null);
         }
 
         public void Register(GameObject gameObject)
@@ -45,17 +46,7 @@ namespace AudienceNetwork
 
         public void LoadAd()
         {
-            bool fail = AudienceNetworkAds.TakeFailure();
-            Raise(() =>
-            {
-                if (fail)
-                {
-                    RewardedVideoAdDidFailWithError?.Invoke("No fill for placement " + placementId);
-                    return;
-                }
-                loaded = true;
-                RewardedVideoAdDidLoad?.Invoke();
-            });
+            ad.Load(AudienceNetworkAds.TakeFailure(), () => RewardedVideoAdDidLoad?.Invoke(), () => RewardedVideoAdDidFailWithError?.Invoke("No fill for placement " + placementId));
         }
 
         /// <summary>
@@ -63,32 +54,12 @@ namespace AudienceNetwork
         /// </summary>
         public void Show()
         {
-            Raise(() =>
-            {
-                if (!loaded)
-                {
-                    RewardedVideoAdDidFail?.Invoke();
-                    return;
-                }
-                loaded = false;
-                RewardedVideoAdDidClose?.Invoke();
-            });
+            ad.Show(() => RewardedVideoAdDidClose?.Invoke(), () => RewardedVideoAdDidFail?.Invoke());
         }
 
         public void Dispose()
         {
-            disposed = true;
-        }
-
-        private void Raise(Action raise)
-        {
-            Engine.Post(() =>
-            {
-                if (!disposed && registered != null)
-                {
-                    raise();
-                }
-            });
+            ad.Destroy();
         }
     }
 
@@ -101,13 +72,13 @@ namespace AudienceNetwork
         public Action InterstitialAdDidClose;
 
         private readonly string placementId;
+        private readonly AdLifecycle ad;
         private GameObject registered;
-        private bool loaded;
-        private bool disposed;
 
         public InterstitialAd(string placementId)
         {
             this.placementId = placementId;
+            ad = new AdLifecycle(() => registered != null);
         }
 
         public void Register(GameObject gameObject)
@@ -117,17 +88,7 @@ namespace AudienceNetwork
 
         public void LoadAd()
         {
-            bool fail = AudienceNetworkAds.TakeFailure();
-            Raise(() =>
-            {
-                if (fail)
-                {
-                    InterstitialAdDidFailWithError?.Invoke("No fill for placement " + placementId);
-                    return;
-                }
-                loaded = true;
-                InterstitialAdDidLoad?.Invoke();
-            });
+            ad.Load(AudienceNetworkAds.TakeFailure(), () => InterstitialAdDidLoad?.Invoke(), () => InterstitialAdDidFailWithError?.Invoke("No fill for placement " + placementId));
         }
 
         /// <summary>
@@ -136,32 +97,16 @@ namespace AudienceNetwork
         /// </summary>
         public void Show()
         {
-            Raise(() =>
+            ad.Show(() =>
             {
-                if (!loaded)
-                {
-                    return;
-                }
-                loaded = false;
                 InterstitialAdWillLogImpression?.Invoke();
                 InterstitialAdDidClose?.Invoke();
-            });
+            }, () => { });
         }
 
         public void Dispose()
         {
-            disposed = true;
-        }
-
-        private void Raise(Action raise)
-        {
-            Engine.Post(() =>
-            {
-                if (!disposed && registered != null)
-                {
-                    raise();
-                }
-            });
+            ad.Destroy();
         }
     }
 }

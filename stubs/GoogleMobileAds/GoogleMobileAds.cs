@@ -1,7 +1,7 @@
 // Stand-in for the Google Mobile Ads SDK (GoogleMobileAds.Api): a rewarded ad and an interstitial
 // that load and play at once. Their events come on a later frame, none after Destroy.
 using System;
-using UnityEngine;
+using AdSdk;
 
 namespace GoogleMobileAds.Api
 {
@@ -49,8 +49,7 @@ namespace GoogleMobileAds.Api
         public event EventHandler<EventArgs> OnAdClosed;
 
         private readonly string adUnitId;
-        private bool loaded;
-        private bool destroyed;
+        private readonly AdLifecycle ad = new AdLifecycle(() => true);
 
         public RewardedAd(string adUnitId)
         {
@@ -59,17 +58,7 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request)
         {
-            bool fail = MobileAds.TakeFailure();
-            Raise(() =>
-            {
-                if (fail)
-                {
-                    OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill for ad unit " + adUnitId });
-                    return;
-                }
-                loaded = true;
-                OnAdLoaded?.Invoke(this, EventArgs.Empty);
-            });
+            ad.Load(MobileAds.TakeFailure(), () => OnAdLoaded?.Invoke(this, EventArgs.Empty), () => OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill for ad unit " + adUnitId }));
         }
 
         /// <summary>
@@ -77,32 +66,12 @@ namespace GoogleMobileAds.Api
         /// </summary>
         public void Show()
         {
-            Raise(() =>
-            {
-                if (!loaded)
-                {
-                    OnAdFailedToShow?.Invoke(this, new AdErrorEventArgs { Message = "No ad loaded for ad unit " + adUnitId });
-                    return;
-                }
-                loaded = false;
-                OnAdClosed?.Invoke(this, EventArgs.Empty);
-            });
+            ad.Show(() => OnAdClosed?.Invoke(this, EventArgs.Empty), () => OnAdFailedToShow?.Invoke(this, new AdErrorEventArgs { Message = "No ad loaded for ad unit " + adUnitId }));
         }
 
         public void Destroy()
         {
-            destroyed = true;
-        }
-
-        private void Raise(Action raise)
-        {
-            Engine.Post(() =>
-            {
-                if (!destroyed)
-                {
-                    raise();
-                }
-            });
+            ad.Destroy();
         }
     }
 
@@ -113,8 +82,7 @@ namespace GoogleMobileAds.Api
         public event EventHandler<EventArgs> OnAdClosed;
 
         private readonly string adUnitId;
-        private bool loaded;
-        private bool destroyed;
+        private readonly AdLifecycle ad = new AdLifecycle(() => true);
 
         public InterstitialAd(string adUnitId)
         {
@@ -123,17 +91,7 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request)
         {
-            bool fail = MobileAds.TakeFailure();
-            Raise(() =>
-            {
-                if (fail)
-                {
-                    OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill for ad unit " + adUnitId });
-                    return;
-                }
-                loaded = true;
-                OnAdLoaded?.Invoke(this, EventArgs.Empty);
-            });
+            ad.Load(MobileAds.TakeFailure(), () => OnAdLoaded?.Invoke(this, EventArgs.Empty), () => OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill for ad unit " + adUnitId }));
         }
 
         /// <summary>
@@ -141,31 +99,12 @@ namespace GoogleMobileAds.Api
         /// </summary>
         public void Show()
         {
-            Raise(() =>
-            {
-                if (!loaded)
-                {
-                    return;
-                }
-                loaded = false;
-                OnAdClosed?.Invoke(this, EventArgs.Empty);
-            });
+            ad.Show(() => OnAdClosed?.Invoke(this, EventArgs.Empty), () => { });
         }
 
         public void Destroy()
         {
-            destroyed = true;
-        }
-
-        private void Raise(Action raise)
-        {
-            Engine.Post(() =>
-            {
-                if (!destroyed)
-                {
-                    raise();
-                }
-            });
+            ad.Destroy();
         }
     }
 }
