@@ -22,8 +22,8 @@ public class AdCamera : MonoBehaviour {
         if (currentTranslation != targetTranslation) {
             currentTranslation = targetTranslation;
             // Turns a fixed 5 degrees about world up only on ticks where the input changes; zero
-            // input turns the positive way.
-            transform.RotateAround(point, new Vector3(0,1,0), 5 * (direction.y >= 0 ? 1 : -1));
+            // input does not turn.
+            transform.RotateAround(point, new Vector3(0,1,0), 5 * System.Math.Sign(direction.y));
 		}
 
 	}

@@ -200,7 +200,7 @@ public class AdsConfig {
 
                 // An app_id is set only when sdk_config has a key equal to GetName().
                 foreach (AdBase adBase in mAdsList) {
-                    if (JsonDataContainsKey(jsonData["sdk_config"], adBase.GetName())) {
+                    if (JsonDataContainsKey(jsonData, "sdk_config") && JsonDataContainsKey(jsonData["sdk_config"], adBase.GetName())) {
                         adBase.AdsId = jsonData["sdk_config"][adBase.GetName()]["app_id"].ToString();
                     }
                     

@@ -143,7 +143,7 @@ public class InterstitialAdConfig {
                 if (capTimerStr != null && capTimerStr != string.Empty) {
                     // Going through decimal accepts values like "1700000000.0". Text that is not a
                     // number throws and stops all parsing.
-                    capTime = Convert.ToInt64(Convert.ToDecimal(capTimerStr));
+                    capTime = Convert.ToInt64(Convert.ToDecimal(capTimerStr, System.Globalization.CultureInfo.InvariantCulture));
                 }
 
                 // If the cap period has passed since the last saved reset, counts are cleared and
@@ -177,7 +177,7 @@ public class InterstitialAdConfig {
                     pCon.PlacementId = pId[1];
                     // The decimal is rounded to the nearest even integer on a tie, so "2.5" gives
                     // 2 and "3.5" gives 4. Text that is not a number ends the parse.
-                    pCon.Count = Convert.ToInt32(Convert.ToDecimal(pId[2]));
+                    pCon.Count = Convert.ToInt32(Convert.ToDecimal(pId[2], System.Globalization.CultureInfo.InvariantCulture));
                     // A saved count takes precedence over the configured Count.
                     if (!mPlacementCount.ContainsKey(pCon.PlacementId)) {
                         mPlacementCount[pCon.PlacementId] = pCon.Count;
@@ -188,9 +188,9 @@ public class InterstitialAdConfig {
                     pCon.Order = DEFAULT_ORDER - i;
                     mAdConfig.Add(pCon);
                     AdBase adBase = AdsFactory.GetAdByName(pCon.Name);
-                    // There is no duplicate check here. A network on two placements is added
-                    // twice, and the loop below handles it twice.
-                    if (adBase != null) {
+                    // An ad already listed is not added again when one network has several
+                    // placements.
+                    if (adBase != null && !mAdsList.Contains(adBase)) {
                         mAdsList.Add(adBase);
                     }
                 }
@@ -201,7 +201,7 @@ public class InterstitialAdConfig {
 
                 foreach (AdBase adBase in mAdsList) {
                     // An app_id is set only when sdk_config has a key equal to GetName().
-                    if (JsonDataContainsKey(jsonData[SDK_CONFIG], adBase.GetName())) {
+                    if (JsonDataContainsKey(jsonData, SDK_CONFIG) && JsonDataContainsKey(jsonData[SDK_CONFIG], adBase.GetName())) {
                         adBase.AdsId = jsonData[SDK_CONFIG][adBase.GetName()][APP_ID].ToString();
                     }
 

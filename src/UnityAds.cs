@@ -70,12 +70,12 @@ public class UnityAds : AdBase {
     {
        
         mResult = result;
-         // The callback is stored before Show so that an immediate result still has somewhere to
-         // go.
+        ShowPlaces = places;
+         // The callback and places are stored before Show so that an immediate result still has
+         // somewhere to go.
          var options = new ShowOptions { resultCallback = HandleShowResult};
         Advertisement.Show(mPlacementId, options);
          CheckResetPlayCount();
-        ShowPlaces = places;
     }
 
     /// <summary>

@@ -52,11 +52,10 @@ public class VungleAds : AdBase
             }
         }
         DebugLog(" placements  count  : " + placements.Keys.Count);
-        // With no placements configured, keys is empty and reading keys[0] throws.
         string[] keys = new string[placements.Keys.Count];
         placementIdList = new List<string>(placements.Keys);
         placements.Keys.CopyTo(keys, 0);
-        DebugLog(" placements : " + keys[0] + " count  : " + placements.Keys.Count);
+        DebugLog(" placements : " + (keys.Length > 0 ? keys[0] : string.Empty) + " count  : " + placements.Keys.Count);
         return keys;
     }
 
@@ -92,7 +91,15 @@ public class VungleAds : AdBase
         Vungle.onAdFinishedEvent += (placementID, args) =>
         {
             DebugLog("Ad finished - placementID " + placementID + ", was call to action clicked:" + args.WasCallToActionClicked + ", is completed view:" + args.IsCompletedView);
-            handleSuccess(placementID);
+            if (args.IsCompletedView)
+            {
+                handleSuccess(placementID);
+            }
+            else if (mResult != null)
+            {
+                mResult(AdResult.AD_CANCEL, GetName(), placementID, ShowPlaces);
+                mResult = null;
+            }
             // Reload coroutines are queued on the main thread because SDK events may arrive on
             // another thread.
             Jalsarix.Mediation.UnityMainThreadDispatcher.Instance().Enqueue(LoadPlacements());
@@ -194,8 +201,7 @@ public class VungleAds : AdBase
     }
 
     /// <summary>
-    /// Success is reported with the placement that actually finished, and is reported whatever the
-    /// finish arguments say.
+    /// Success is reported with the placement that actually finished, for a completed view only.
     /// </summary>
     void handleSuccess(string placesmentId)
     {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using AudienceNetwork;
 using GiftFireHoseNetwork;
@@ -219,6 +220,32 @@ namespace Tests
 
             Assert.Empty(new AdsConfig("{\"queue_reset_interval\":1}").GetPlaceMentConfigs());
             Assert.Equal(new[] { "i1", "i2" }, new InterstitialAdConfig(Config(1, 1, "FACEBOOK_INTERSTITAL#i1#1", "x#y", "ADMOB_INTERSTITAL#i2#1")).GetPlaceMentConfigs().Select(p => p.PlacementId));
+        }
+
+        [Fact]
+        public void NetworksListedWithoutAnSdkConfigOrBeforeABadEntryStillGetStarted()
+        {
+            AdMediationManager manager = Start("{\"placement_config\":{\"global\":[\"FACEBOOK#fbN#2\"]}}", "");
+            Assert.Equal("AD_SUCCESS FACEBOOK fbN shop", Show(manager));
+
+            Engine.Restart();
+            Assert.Null(Record.Exception(() => Start(Config(5, 24, "VUNGLE#vgN#2", "ADMOB#amN#x"), "")));
+        }
+
+        [Fact]
+        public void ConfigCountsWithADecimalPointReadTheSameInACommaCulture()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal(2, new AdsConfig(Config(1, 1, "FACEBOOK#d1#2.0")).GetPlaceMentConfigs().Single().Count);
+                Assert.Equal(2, new InterstitialAdConfig(Config(1, 1, "FACEBOOK_INTERSTITAL#d2#2.0")).GetPlaceMentConfigs().Single().Count);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]

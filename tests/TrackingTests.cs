@@ -136,6 +136,32 @@ namespace Tests
         }
 
         [Fact]
+        public void ConfigTakesAUserIdWithoutAnUnderscoreOrNoneAndTrackingGoesOn()
+        {
+            GiftFireHoseTrack track = Setup();
+            GiftFireHoseConfigModel config = new GiftFireHoseConfigModel();
+            config.user_id = "12345";
+            track.Config(config);
+            config.user_id = null;
+            track.Config(config);
+
+            track.TrackFirstLaunchEvent();
+            Assert.Equal("first_launch", Received<GiftFireHoseIncomeRecordModel>(Income, 1).Single().event_name);
+        }
+
+        [Fact]
+        public void StayTimeKeepsCountingPastTwentyFiveDays()
+        {
+            PlayerPrefs.SetString("init_time", DateTime.UtcNow.AddDays(-30).ToString("yyyy'-'MM'-'dd'T'HH':'mm':'ss'.'fff'Z'"));
+            Setup().TrackChannelConfirmEvent();
+            GiftFireHoseCustomEventTrack.Instance.TrackCustomEvent("level_up", "reach", "level=3", "g1");
+
+            long days30 = 30L * 24 * 60 * 60 * 1000;
+            Assert.InRange(Received<GiftFireHoseIncomeRecordModel>(Income, 1).Single().stay_time, days30, days30 + 60000);
+            Assert.InRange(Received<GiftFireHoseCustomModel>(Custom, 1).Single().stay_time, days30, days30 + 60000);
+        }
+
+        [Fact]
         public void UnreachedRecordsStayQueuedAcrossARestartAndGoOutWhenFocusReturns()
         {
             server.Stop();

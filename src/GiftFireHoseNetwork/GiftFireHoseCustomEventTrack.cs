@@ -110,9 +110,8 @@ namespace GiftFireHoseNetwork
 
             pRecord.init_time = GetInitTimeStringEvent();
             var now = DateTime.UtcNow.ToUniversalTime();
-            // Milliseconds since the init time, cast to int; past about 24.8 days the value no
-            // longer fits.
-            pRecord.stay_time = (int)(now - GetInitTime()).TotalMilliseconds;
+            // Milliseconds since the init time.
+            pRecord.stay_time = (long)(now - GetInitTime()).TotalMilliseconds;
             pRecord.time = now.ToString(date_time_format_string);
         }
 

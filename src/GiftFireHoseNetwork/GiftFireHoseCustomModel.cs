@@ -9,7 +9,7 @@ namespace GiftFireHoseNetwork
     public class GiftFireHoseCustomModel : BaseModel
     {
         public string init_time;
-        public int stay_time;
+        public long stay_time;
         public string time;
         public string action;
         public string values;

@@ -9,7 +9,7 @@ namespace GiftFireHoseNetwork
     public class GiftFireHoseIncomeRecordModel : BaseModel
     {
         public string init_time;
-        public int stay_time;
+        public long stay_time;
         public string time;
         public string currency_code;
         public string product_id;

@@ -47,10 +47,9 @@ namespace GiftFireHoseNetwork
 
         void CheckConfigValidity()
         {
-            // user_id must contain "_". If it doesn't, IndexOf returns -1 and Substring(0, -1)
-            // throws ArgumentOutOfRangeException.
-            var index = configModel.user_id.IndexOf("_");
-            var prefix = configModel.user_id.Substring(0, index);
+            // The prefix is the user_id up to its first "_", or the whole user_id when it has none.
+            var index = (configModel.user_id ?? string.Empty).IndexOf("_");
+            var prefix = index < 0 ? configModel.user_id : configModel.user_id.Substring(0, index);
 
 
             if(string.IsNullOrEmpty(configModel.android_id) && string.IsNullOrEmpty(configModel.gaid))
@@ -128,9 +127,8 @@ namespace GiftFireHoseNetwork
             pRecord.gaid = pModel.gaid;
             pRecord.init_time = GetInitTimeString();
             var utc_time = System.DateTime.UtcNow.ToUniversalTime();
-            // Milliseconds since first launch. An int holds at most 2,147,483,647 ms, which is
-            // about 24.8 days.
-            pRecord.stay_time = (int)(utc_time - GetInitTime()).TotalMilliseconds;
+            // Milliseconds since first launch.
+            pRecord.stay_time = (long)(utc_time - GetInitTime()).TotalMilliseconds;
             pRecord.time = utc_time.ToString(date_time_format_string);
         }
 

@@ -20,16 +20,16 @@ namespace Jalsarix.Mediation
         /// </summary>
         public static long Str2Long(string str)
         {
-            return System.Convert.ToInt64(System.Convert.ToDecimal(str));
+            return System.Convert.ToInt64(System.Convert.ToDecimal(str, System.Globalization.CultureInfo.InvariantCulture));
         }
 
         public static int Str2Int(string str)
         {
-            return System.Convert.ToInt32(System.Convert.ToDecimal(str));
+            return System.Convert.ToInt32(System.Convert.ToDecimal(str, System.Globalization.CultureInfo.InvariantCulture));
         }
 
         public static double Str2Double(string str){
-            return System.Convert.ToDouble(System.Convert.ToDecimal(str));
+            return System.Convert.ToDouble(System.Convert.ToDecimal(str, System.Globalization.CultureInfo.InvariantCulture));
         }
 
     }
