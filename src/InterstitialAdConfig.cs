@@ -143,7 +143,7 @@ public class InterstitialAdConfig {
                 if (capTimerStr != null && capTimerStr != string.Empty) {
                     // Going through decimal accepts values like "1700000000.0". Text that is not a
                     // number throws and stops all parsing.
-                    capTime = Convert.ToInt64(Convert.ToDecimal(capTimerStr, System.Globalization.CultureInfo.InvariantCulture));
+                    capTime = Jalsarix.Mediation.ConvertUtil.Str2Long(capTimerStr);
                 }
 
                 // If the cap period has passed since the last saved reset, counts are cleared and
@@ -177,7 +177,7 @@ public class InterstitialAdConfig {
                     pCon.PlacementId = pId[1];
                     // The decimal is rounded to the nearest even integer on a tie, so "2.5" gives
                     // 2 and "3.5" gives 4. Text that is not a number ends the parse.
-                    pCon.Count = Convert.ToInt32(Convert.ToDecimal(pId[2], System.Globalization.CultureInfo.InvariantCulture));
+                    pCon.Count = Jalsarix.Mediation.ConvertUtil.Str2Int(pId[2]);
                     // A saved count takes precedence over the configured Count.
                     if (!mPlacementCount.ContainsKey(pCon.PlacementId)) {
                         mPlacementCount[pCon.PlacementId] = pCon.Count;
