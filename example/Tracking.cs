@@ -33,7 +33,7 @@ namespace Example
             info.gift_fire_hose_domain_development = Server.Url;
             info.gift_fire_hose_domain_production = Server.Url;
             info.gift_fire_hose_ad_event_route = IncomeRoute;
-            info.gift_fire_hos_custom_event_route = CustomRoute;
+            info.gift_fire_hose_custom_event_route = CustomRoute;
             GiftFireHoseAPIBaseHelper.Instance.ConfigAPIBaseInfo(info);
 
             GiftFireHoseConfigModel config = new GiftFireHoseConfigModel();

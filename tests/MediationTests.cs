@@ -40,7 +40,7 @@ namespace Tests
             info.gift_fire_hose_domain_development = server.Url;
             info.gift_fire_hose_domain_production = server.Url;
             info.gift_fire_hose_ad_event_route = "/in-app-liquidate";
-            info.gift_fire_hos_custom_event_route = "/in-app-behavior";
+            info.gift_fire_hose_custom_event_route = "/in-app-behavior";
             GiftFireHoseTrack track = GiftFireHoseTrack.Instance;
             GiftFireHoseCustomEventTrack custom = GiftFireHoseCustomEventTrack.Instance;
             GiftFireHoseAPIBaseHelper.Instance.ConfigAPIBaseInfo(info);

@@ -39,7 +39,7 @@ namespace Tests
             info.gift_fire_hose_domain_development = server.Url;
             info.gift_fire_hose_domain_production = server.Url;
             info.gift_fire_hose_ad_event_route = Income;
-            info.gift_fire_hos_custom_event_route = Custom;
+            info.gift_fire_hose_custom_event_route = Custom;
             GiftFireHoseAPIBaseHelper.Instance.ConfigAPIBaseInfo(info);
             GiftFireHoseConfigModel config = new GiftFireHoseConfigModel();
             config.app_name = "Test App";

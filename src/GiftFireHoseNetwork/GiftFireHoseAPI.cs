@@ -113,8 +113,7 @@ namespace GiftFireHoseNetwork
 
         public static string gift_fire_hose_custom_event_route
         {
-            // Reads the field spelled gift_fire_hos_custom_event_route.
-            get { return GiftFireHoseAPIBaseHelper.Instance._config.gift_fire_hos_custom_event_route; }
+            get { return GiftFireHoseAPIBaseHelper.Instance._config.gift_fire_hose_custom_event_route; }
         }
 
         /// <summary>

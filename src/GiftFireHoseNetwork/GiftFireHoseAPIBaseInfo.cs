@@ -10,6 +10,6 @@ namespace GiftFireHoseNetwork
         public string gift_fire_hose_domain_development;
         public string gift_fire_hose_domain_production;
         public string gift_fire_hose_ad_event_route;
-        public string gift_fire_hos_custom_event_route;
+        public string gift_fire_hose_custom_event_route;
     }
 }

@@ -134,9 +134,9 @@ namespace GiftFireHoseNetwork
 
         private void BatchSubmitIncomeEvents(List<GiftFireHoseCustomModel> EventRecords)
         {
-            GiftFireHoseRequest<GiftFireHosCustomEventRecordOperation,
+            GiftFireHoseRequest<GiftFireHoseCustomEventRecordOperation,
                                 GiftFireHoseCustomEventRecordInput,
-                                GiftFireHoseCustomEventRecordOutput> request = new GiftFireHoseRequest<GiftFireHosCustomEventRecordOperation, GiftFireHoseCustomEventRecordInput, GiftFireHoseCustomEventRecordOutput>();
+                                GiftFireHoseCustomEventRecordOutput> request = new GiftFireHoseRequest<GiftFireHoseCustomEventRecordOperation, GiftFireHoseCustomEventRecordInput, GiftFireHoseCustomEventRecordOutput>();
             request.API.input.Record = JsonHelper.listToJson(EventRecords);
             request.Request((GiftFireHoseCustomEventRecordOutput output) =>
             {

@@ -27,7 +27,7 @@ namespace GiftFireHoseNetwork
             info.gift_fire_hose_domain_development = "http://dev.etl.example";
             info.gift_fire_hose_domain_production = "https://etl.example";
             info.gift_fire_hose_ad_event_route = "/in-app-liquidate";
-            info.gift_fire_hos_custom_event_route = "/in-app-behavior";
+            info.gift_fire_hose_custom_event_route = "/in-app-behavior";
             GiftFireHoseAPIBaseHelper.Instance.ConfigAPIBaseInfo(info);
 
             // Runs for as long as this component lives. Each tick sends whatever is pending.
