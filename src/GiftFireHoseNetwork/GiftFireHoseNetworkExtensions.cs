@@ -9,18 +9,18 @@ namespace GiftFireHoseNetwork
         /// <summary>
         /// 给url设置参数
         /// </summary>
-        public static UriBuilder Encrpt(this UriBuilder builder, string body)
+        public static UriBuilder SignWithAccessKey(this UriBuilder builder, string body)
         {
             // Replaces any existing query. The key hashes the body followed by the hash of a fixed
             // salt, so the server must hash exactly the same body.
-            builder.Query = "accesskey=" + MD5EncrptWithSand(body);
+            builder.Query = "accesskey=" + MD5SignWithSalt(body);
             return builder;
         }
 
         /// <summary>
-        /// 签名+sand
+        /// 签名+salt
         /// </summary>
-        public static string MD5EncrptWithSand(this string body)
+        public static string MD5SignWithSalt(this string body)
         {
             return (body + "ATX".CalculateMD5Hash()).CalculateMD5Hash();
         }

@@ -45,7 +45,7 @@ namespace GiftFireHoseNetwork
         {
             string body = API.input.GetString();
             string domain = GiftFireHoseAPIBaseHelper.in_debug_mode ? GiftFireHoseAPIBaseHelper.gift_fire_hose_domain_development : GiftFireHoseAPIBaseHelper.gift_fire_hose_domain_production;
-            UriBuilder builder = new UriBuilder(domain + API.operation.route).Encrpt(body);
+            UriBuilder builder = new UriBuilder(domain + API.operation.route).SignWithAccessKey(body);
             HTTPMethods method = (HTTPMethods)Enum.Parse(typeof(HTTPMethods), API.operation.method, true);
 
             HTTPManager.MaxConnectionPerServer = GiftFireHoseConst.MaxConnectionPerServer;
