@@ -26,14 +26,12 @@ public class IronSourceAds : AdBase {
 
     protected override string GetDefaultPlacementId()
     {
-        string value = string.Empty;
-        return value;
+        return string.Empty;
     }
 
     protected override string GetDefaultAds()
     {
-        string value = string.Empty;
-        return value;
+        return string.Empty;
     }
 
     public override void Init()

@@ -40,7 +40,7 @@ namespace Jalsarix.Mediation
 
         protected override string GetDefaultPlacementId()
         {
-            return string.Empty; ;
+            return string.Empty;
         }
 
 
@@ -52,17 +52,15 @@ namespace Jalsarix.Mediation
         {
             
 
-                RewardedVideoAd reward;
                 if (isReload)
             {
-                reward = new RewardedVideoAd(GetNextPlacementId());
+                rewardedVideoAd = new RewardedVideoAd(GetNextPlacementId());
                 isReload = false;
             }
             else
             {
-                reward = new RewardedVideoAd(SwitchPlacementId());
+                rewardedVideoAd = new RewardedVideoAd(SwitchPlacementId());
             }
-                rewardedVideoAd = reward;
                 // Registering on the manager's GameObject ties the SDK callbacks to that object.
                 rewardedVideoAd.Register(MonoSingleton<AdMediationManager>.Instance.gameObject);
 

@@ -55,9 +55,7 @@ namespace Jalsarix.Mediation {
                 return false;
             }
             queryTime = Time.time;
-            bool force = true;
-            bool flag = queryAdStatus(force);
-            if (flag) {
+            if (queryAdStatus(true)) {
                 return true;
             }
             mCurrentId = AdId.INVAILD_ID;
@@ -156,10 +154,8 @@ namespace Jalsarix.Mediation {
         /// them. CurrentId is cleared either way, so the next IsCanShow queries again.
         /// </summary>
         public void ShowAd(SendResult sender, string places) {
-            bool flag = false;
-            flag = IsPlayed(sender, places, false);
-            if (!flag) {
-                flag = IsPlayed(sender, places, true);
+            if (!IsPlayed(sender, places, false)) {
+                IsPlayed(sender, places, true);
             }
             mCurrentId = AdId.INVAILD_ID;
 

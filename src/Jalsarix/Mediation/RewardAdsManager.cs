@@ -149,11 +149,9 @@ namespace Jalsarix.Mediation
         public void ShowAd(SendResult sender, string places)
         {
             hasShow = true;
-            bool hasVideo = false;
-
             // The second pass ignores the cap check and replays any ready placement, but it only
             // runs when the first pass finds nothing.
-            hasVideo = (IsPlayed(sender, places) || IsPlayed(sender, places, true));
+            bool hasVideo = IsPlayed(sender, places) || IsPlayed(sender, places, true);
             // Cleared even when nothing played, so the next IsCanShow queries the networks again.
             mCurrentId = AdId.INVAILD_ID;
         }
@@ -184,7 +182,7 @@ namespace Jalsarix.Mediation
                                 rewardAdList[i].ReducePlayCount();
                                 mConfig.ReducePlaceMentCount(mAdConfig[index].PlacementId);
                                 Debugger.Log("ymym ad show  : " + rewardAdList[i].GetName() + "    " + mAdConfig[index].PlacementId);
-                                rewardAdList[i].ShowAds(new AdBase.HandleResult(HandleAdResult), places);
+                                rewardAdList[i].ShowAds(HandleAdResult, places);
                                 MonoSingleton<AdMediationManager>.Instance.OnVideoShow(rewardAdList[i], places);
                                 FacebookLogger.WatchVideo(rewardAdList[i].GetName());
                                 return true;

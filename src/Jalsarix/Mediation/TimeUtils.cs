@@ -41,18 +41,14 @@ namespace Jalsarix.Mediation {
 		public static long GetCurrentUTCMilliSeconds()
 		{
 			TimeZone timeZone = TimeZone.CurrentTimeZone;
-			long milliseconds;
-			DateTime Jan1st1970 = timeZone.ToLocalTime(new DateTime
-		        (1970,1,1));
+			DateTime Jan1st1970 = timeZone.ToLocalTime(Epoch);
 			DateTime mDateTime = timeZone.ToLocalTime(DateTime.Now);
 			TimeSpan ts = mDateTime - Jan1st1970;
-			milliseconds=(long) ts.TotalMilliseconds;
-			return milliseconds;
+			return (long) ts.TotalMilliseconds;
 		}
 		
 		public static long GetCurrentUTSeconds(){
-			long retval = (long) (DateTime.UtcNow.Subtract(Epoch)).TotalSeconds;
-			return retval;
+			return (long) (DateTime.UtcNow.Subtract(Epoch)).TotalSeconds;
 		}
 	}
 
